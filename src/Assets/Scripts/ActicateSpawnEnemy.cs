@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ActicateSpawnEnemy : MonoBehaviour
+{
+    public SceneController scene;
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        scene.DownloadEnemy();
+    }
+}

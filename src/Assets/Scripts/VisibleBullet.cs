@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class VisibleBullet : MonoBehaviour
+{
+    private void OnBecameInvisible()
+    {
+        Destroy(transform.parent.gameObject);
+    }
+}
