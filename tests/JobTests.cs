@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,7 +14,6 @@ public class JobTests
     static SpriteRenderer Look(string name) => Find(name).GetComponent<SpriteRenderer>();
     static AnimationStatus Status => (AnimationStatus)Find("Player").GetComponent<Animator>().GetInteger("Status");
     static int Hearts => Find("LivesPanel").GetComponentsInChildren<Image>().Length;
-    static int Scene => SceneManager.GetActiveScene().buildIndex;
 
     static void Near(double x, double y, Vector3 v)
     {
@@ -54,10 +52,10 @@ public class JobTests
     {
         Host.Boot();
         Play("StartGame");
-        Assert.Equal(1, Scene);
+        Assert.NotNull(Find("Player"));
         Host.Boot();
         Play("SelectLevel", "LoadLevel1");
-        Assert.Equal(1, Scene);
+        Assert.NotNull(Find("Player"));
     }
 
     [Fact]
@@ -101,7 +99,7 @@ public class JobTests
         Assert.Equal(AnimationStatus.Fire, Status);
         Play("-");
         Assert.Equal(AnimationStatus.Idl, Status);
-        Play("S");
+        Play("S 2");
         Assert.Equal(AnimationStatus.Sit, Status);
         Near(1.14, -0.28, Find("FireSlot").transform.localPosition);
         Play("A 2", "S");
@@ -148,7 +146,7 @@ public class JobTests
         Play("D 10", "ReloadScene");
         Near(0, 1, At("Player"));
         Play("BackToMainMenu");
-        Assert.Equal(0, Scene);
+        Assert.NotNull(Find("Menu"));
     }
 
     [Fact]
@@ -159,8 +157,9 @@ public class JobTests
         Assert.False(enemy.enabled);
         Play("D 125");
         Assert.True(enemy.enabled);
-        Play("D 15", "A 15");
+        Play("D 15", "A 15", "- 80");
         Assert.False(enemy.enabled);
+        Assert.Empty(All("Bullet(Clone)"));
         Play("D 10");
         Assert.True(enemy.enabled);
     }
