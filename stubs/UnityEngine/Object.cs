@@ -100,7 +100,7 @@ public class GameObject : Object
 
     internal IEnumerable<GameObject> Tree() => active ? transform.children.SelectMany(t => t.gameObject.Tree()).Prepend(this) : new GameObject[0];
 
-    internal void Message(string method, params object[] args) => GetComponents<MonoBehaviour>().ToList().ForEach(b => b.Send(method, args));
+    internal void Message(string method, params object[] args) => GetComponents<MonoBehaviour>().Where(b => b).ToList().ForEach(b => b.Send(method, args));
     internal void Awake() => Tree().ToList().ForEach(g => g.Message("Awake"));
 
     internal override void Kill()
