@@ -36,7 +36,7 @@ public static class Host
             Input.Hold(words[0].Trim('-').Select(c => Enum.Parse<KeyCode>(c.ToString())));
             for (int i = int.Parse(words[1]); i > 0; i--)
                 Application.RunFrame();
-            Input.Hold(new KeyCode[0]);
+            Input.Hold([]);
             return true;
         }
         var button = All().SelectMany(g => g.GetComponents<MonoBehaviour>())

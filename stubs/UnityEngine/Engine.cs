@@ -138,8 +138,8 @@ public static class Physics2D
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
     {
         var ray = new Bounds { center = origin + (Vector3)(direction * (distance / 2)), size = new Vector2(Math.Abs(direction.x), Math.Abs(direction.y)) * distance };
-        var hits = Colliders().Where(c => Overlap(ray, c.bounds) is var o && o.x >= 0 && o.y >= 0 && o.x + o.y > 0);
-        return new() { collider = hits.OrderBy(c => Overlap(new() { center = origin }, c.bounds) is var d ? -d.x - d.y : 0).FirstOrDefault() };
+        var hits = Colliders().Select(c => (c, within: Overlap(ray, c.bounds), gap: Overlap(new() { center = origin }, c.bounds)));
+        return new() { collider = hits.Where(h => h.within.x >= 0 && h.within.y >= 0 && h.within.x + h.within.y > 0).OrderBy(h => -h.gap.x - h.gap.y).FirstOrDefault().c };
     }
 
     static List<Collider2D> Colliders() => SceneManager.All().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
