@@ -50,7 +50,7 @@ public static class Time
 {
     internal static int frame;
     public static float deltaTime => 0.02f;
-    public static float time => frame * 0.02f;
+    public static float time => frame * deltaTime;
 }
 
 public enum KeyCode
