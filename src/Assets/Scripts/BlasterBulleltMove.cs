@@ -11,8 +11,7 @@ public class BlasterBulleltMove : MonoBehaviour
     {
         if (other.GetComponent<PlayerHp>())
         {
-            var _player = other.GetComponent<PlayerHp>();
-            _player.GetDamage(5);
+            other.GetComponent<PlayerHp>().GetDamage(5);
         }
         Destroy(gameObject);
     }

@@ -17,18 +17,15 @@ public class Bullet : MonoBehaviour
     {
         if (other.GetComponent<EnemyController>())
         {
-            var enemyController = other.GetComponent<EnemyController>();
-            enemyController.Die();
+            other.GetComponent<EnemyController>().Die();
         }
         if (other.GetComponent<UseDoor>())
         {
-            var _door = other.GetComponent<UseDoor>();
-            _door.OpenDoor();
+            other.GetComponent<UseDoor>().OpenDoor();
         }
         if (other.GetComponent<PlayerHp>())
         {
-            var _player = other.GetComponent<PlayerHp>();
-            _player.GetDamage(1);
+            other.GetComponent<PlayerHp>().GetDamage(1);
         }
         DestroyBullet();
 

@@ -13,9 +13,8 @@ public class DestroyBlaster : MonoBehaviour
     {
         if (other.GetComponent<Bullet>() != null)
         {
-            var _anim = Object.GetComponent<Animator>();
             gameObject.GetComponentInChildren<SpriteRenderer>().color = Color.green;
-            _anim.SetBool("Destroy",true);
+            Object.GetComponent<Animator>().SetBool("Destroy",true);
             Destroy(BlasterTrigger);
             StartCoroutine(DestroyBlast());
         }
