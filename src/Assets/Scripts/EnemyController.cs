@@ -26,7 +26,7 @@ public class EnemyController : MonoBehaviour
     private Animator _anim;
     private bool isDead;
      void Awake(){
-        gameObject.GetComponent<EnemyController>().enabled = false;
+        enabled = false;
     }
     void Start()
     {

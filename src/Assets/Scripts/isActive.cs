@@ -4,6 +4,6 @@ public class isActive : MonoBehaviour
 {
     private void OnBecameVisible()
     {
-        gameObject.GetComponentInParent<EnemyController>().enabled = true;;
+        gameObject.GetComponentInParent<EnemyController>().enabled = true;
     }
 }
