@@ -196,6 +196,7 @@ public struct Vector2
     public float x, y;
     public Vector2(float x, float y) => (this.x, this.y) = (x, y);
     public static Vector2 right => new(1, 0);
+    public static Vector2 left => new(-1, 0);
     public static Vector2 down => new(0, -1);
     public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
     public static implicit operator Vector3(Vector2 v) => new(v.x, v.y);
@@ -206,6 +207,7 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
+    public static Vector3 one => new(1, 1, 1);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);

@@ -42,13 +42,13 @@ public class PlayerMove : MonoBehaviour
     }
     void Run(){
         if(Input.GetKey(KeyCode.A)){
-            Vector3 direction = Vector2.right * -1f;
+            Vector3 direction = Vector2.left;
             transform.Translate( direction * moveSpeed * Time.deltaTime);
             playerSprite[0].flipX = true;
             playerSprite[1].flipX = true;
         }
         else if(Input.GetKey(KeyCode.D)){
-            Vector3 direction = Vector2.right * 1f;
+            Vector3 direction = Vector2.right;
             transform.position = Vector3.MoveTowards(transform.position , transform.position + direction, moveSpeed * Time.deltaTime); 
             playerSprite[0].flipX = false;
             playerSprite[1].flipX = false;            

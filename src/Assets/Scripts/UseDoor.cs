@@ -11,7 +11,7 @@ public class UseDoor : MonoBehaviour
         if(openDoorSprite != null){
             Door.sprite = openDoorSprite;
             Door.transform.position = Door.transform.position + new Vector3(0.5f,0);
-            Door.transform.localScale = new Vector3(1f,1f,1f);
+            Door.transform.localScale = Vector3.one;
         }
         else{
             Door.sprite = null;
