@@ -211,6 +211,10 @@ public class JobTests
         Near(4.5, 1.5, At("Door"));
         Play("D 60");
         Assert.True(At("Player").x > 5);
+        Level();
+        Find("DoorSwitch").GetComponent<UseDoor>().openDoorSprite = null;
+        Play("F", "- 20");
+        Assert.Null(Look("Door").sprite);
     }
 
     [Fact]
